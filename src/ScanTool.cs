@@ -198,7 +198,7 @@ namespace ScanTool
         public void DynoDataReceivedEventHandler(object sender, OnDataReceivedEventArgs e)
         {
             this.MAP.y = this.ScanToolGUI.DMAP;
-            this.RPM.y = this.ScanToolGUI.EngineRpm;
+            this.RPM.y = this.ScanToolGUI.DRPM;
             this.O2.y = this.ScanToolGUI.DO2;
             this.TPS.y = this.ScanToolGUI.DTPS;
             this.Speeed.y = this.ScanToolGUI.DSpeed;

@@ -929,11 +929,11 @@ namespace ScanTool
                     case "Load%":
                         return Convert.ToInt32(DEngineLoad);
                     case "HP [Dyno]":
-                        return Convert.ToInt32(ScanTool.DHP);
+                        return Convert.ToInt32(ScanTool.DynoHorsepower);
                     case "RPM [Dyno]":
-                        return Convert.ToInt32(ScanTool.DRPM);
+                        return Convert.ToInt32(ScanTool.DynoRpm);
                     case "NM [Dyno]":
-                        return Convert.ToInt32(ScanTool.DNM);
+                        return Convert.ToInt32(ScanTool.DynoTorque);
                     case "RETARD":
                         return Convert.ToInt32(DKnock);
                     case "Inj-Duty":

@@ -167,10 +167,10 @@ namespace ScanTool
             int col, row, rpm, map;
 
             // A failed conversion here is outside the try below and is not caught.
-            if (lastRpmText == null)
+            if (lrpm == null)
                 rpm = 0;
             else
-                rpm = Convert.ToInt32(EngineRpm);
+                rpm = Convert.ToInt32(DRPM);
 
             if (lmap == null)
                 map = 0;

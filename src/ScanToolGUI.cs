@@ -439,14 +439,14 @@ namespace ScanTool
         }
 
         /// <summary>
-        /// Static lookup into sl. It must run after BuildLang, otherwise every key returns the
+        /// Static lookup into StringLookup. It must run after BuildLang, otherwise every key returns the
         /// fallback text. "&lt;NL&gt;" in a text becomes a real line break, so one archive line can
         /// hold several.
         /// </summary>
         private static string SETLANG(string lan)
         {
             string res;
-            if (sl.TryGetValue(lan, out res))
+            if (StringLookup.TryGetValue(lan, out res))
             {
                 return Regex.Replace(res, "<NL>", Environment.NewLine);
             }
@@ -501,7 +501,7 @@ namespace ScanTool
                 string[] code = lines[line].Split(new[] { "||" }, StringSplitOptions.None);
                 try
                 {
-                    sl.Add(code[0], code[1]);
+                    StringLookup.Add(code[0], code[1]);
                 }
                 catch
                 {
