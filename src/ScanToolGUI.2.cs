@@ -260,10 +260,8 @@ namespace ScanTool
                                         lBattery = serialBuffer.Replace("V", "").ToString();
                                         lBattery = float.Parse(Regex.Match(lBattery, @"\d+").Value).ToString();
                                     }
-                                    // The checks run in order and later matches overwrite cmd. A
-                                    // buffer with both "41 01" and "41 0B" is set to MAP here, but
-                                    // the "41 01" check below sets it back to CEL.
-                                    if (serialBuffer.ToString().Contains("41 01") && serialBuffer.ToString().Contains("41 0B"))
+                                    // The checks run in order and later matches overwrite cmd.
+                                    if (serialBuffer.ToString().Contains("41 0B"))
                                         cmd = "MAP";
 
                                     if (serialBuffer.ToString().Contains("41 0C"))

@@ -686,7 +686,7 @@ namespace ScanTool
         /// <summary>
         /// Copies the display strings into numbers only when logtoguage is checked. Parsing stops
         /// at the first field that fails, leaving that field and every later one at its previous
-        /// value.
+        /// value. EL goes last: the Honda decoders leave it empty.
         /// </summary>
         private void updateDs()
         {
@@ -702,11 +702,11 @@ namespace ScanTool
                     DIAT = float.Parse(liat.Trim());
                     DECT = float.Parse(lect.Trim());
                     DTimingAdvance = float.Parse(TA.Trim());
-                    DEngineLoad = float.Parse(EL.Trim());
                     DDuty = float.Parse(lduty.Trim());
                     DMS = float.Parse(lms.Trim());
                     DBattery = float.Parse(lBattery.Trim());
                     DKnock = float.Parse(lKnock.Trim());
+                    DEngineLoad = float.Parse(EL.Trim());
                 }
                 catch { }
             }
