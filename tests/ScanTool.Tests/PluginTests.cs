@@ -33,6 +33,33 @@ namespace ScanTool.Tests
             }
         }
 
+        [Fact]
+        public void LogToGaugesHandsLiveValuesToTheChannels()
+        {
+            using (var ecu = new Ecu("qd3 rpm=1500 map=2.5 tps=30 speed=60 o2=0.5 iat=30 ect=85 timing=15 knock=2 volts=13.8 inj=2.5"))
+            using (var s = new Session())
+            {
+                s.Connect(1, ecu);
+                Ui.Run(() => s.Get<CheckBox>("logtoguage").Checked = true);
+                Ui.WaitUntil(() => s.Get<float>("DRPM") == 1500);
+                var y = s.Plugin.pluginDataConnections;
+                Ui.WaitUntil(() => y[1].y == 1500);
+                var byName = Ui.Run(() => y.ToDictionary(c => c.name.Replace("[ScanTool]", ""), c => c.y));
+                Assert.Equal(2.51, byName["MAP"], 2);
+                Assert.Equal(0.51, byName["O2"], 2);
+                Assert.Equal(30.13, byName["TPS"], 2);
+                Assert.Equal(60, byName["Speed"]);
+                Assert.Equal(30, byName["IAT"], 0);
+                Assert.Equal(85, byName["ECT"], 0);
+                Assert.Equal(15, byName["Timing Advance"]);
+                Assert.Equal(13.8, byName["Battery"], 2);
+                Assert.Equal(2, byName["Knock"]);
+                Assert.Equal(3, byName["Injector Duty"]);
+                Assert.Equal(2.5, byName["Injector ms"], 2);
+                Assert.Equal("1500", Ui.Run(() => s.Host.Channels.Items[1].SubItems[2].Text));
+            }
+        }
+
         private static string[] AllTexts(Control c) =>
             new[] { c.Text }.Concat(c.Controls.Cast<Control>().SelectMany(AllTexts)).ToArray();
     }
