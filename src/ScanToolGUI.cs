@@ -302,6 +302,12 @@ namespace ScanTool
             loadDAT();
             BuildLang();
             controllang();
+            // Read before any picker is set: each picker's change handler saves every setting
+            // from the controls, which still hold their designer values here.
+            var logGauges = Properties.Settings.Default.LogGauges;
+            var refreshRate = Properties.Settings.Default.RefreshRate;
+            var flashLicence = Properties.Settings.Default.FlashLicence;
+            var flashAgree = Properties.Settings.Default.FlashAgree;
             refreshports();
             addd2list();
             ScanTabs.TabPages.Remove(tabDebug);
@@ -313,11 +319,11 @@ namespace ScanTool
             {
                 ScanTabs.TabPages.Add(tabFlash);
             }
-            logtoguage.Checked = Properties.Settings.Default.LogGauges;
-            trackBar1.Value = Properties.Settings.Default.RefreshRate;
+            logtoguage.Checked = logGauges;
+            trackBar1.Value = refreshRate;
             label8.Text = SETLANG("RR") + trackBar1.Value;
-            LicenceKey.Text = Properties.Settings.Default.FlashLicence;
-            agree.Checked = Properties.Settings.Default.FlashAgree;
+            LicenceKey.Text = flashLicence;
+            agree.Checked = flashAgree;
             // Setting SelectedIndex to a stored index beyond the current list throws
             // ArgumentOutOfRangeException, for example after a port disappears. The catch keeps
             // startup going with no selection.

@@ -48,7 +48,9 @@ namespace ScanTool.Tests
                 return work();
             var call = Marshal.BeginInvoke(work);
             if (!call.AsyncWaitHandle.WaitOne(20000))
-                throw new TimeoutException("the UI thread is blocked, most likely by a message box");
+                throw new TimeoutException("the UI thread is blocked, most likely by a message box: " + string.Join(", ",
+                    Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text + " " +
+                        f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f))));
             return (T)Marshal.EndInvoke(call);
         }
 
@@ -63,7 +65,8 @@ namespace ScanTool.Tests
             while (!Run(condition))
             {
                 if (clock.ElapsedMilliseconds > timeoutMs)
-                    throw new TimeoutException("condition not met in " + timeoutMs + " ms");
+                    throw new TimeoutException("condition not met in " + timeoutMs + " ms; open: " + string.Join(", ",
+                        Run(() => Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name).ToArray())));
                 Thread.Sleep(50);
             }
         }
