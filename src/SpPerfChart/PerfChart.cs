@@ -70,7 +70,8 @@ namespace SpPerfChart
         {
             if (value < 0) value = 0;
             if (value > top) value = top;
-            return Height - 1 - (int)((long)value * (Height - 1) / top);
+            // One pixel is kept clear at the top and bottom so that a line at either end shows.
+            return Height - 2 - (int)((long)value * (Height - 3) / top);
         }
     }
 }
