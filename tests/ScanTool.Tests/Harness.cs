@@ -195,6 +195,13 @@ namespace ScanTool.Tests
             Click("work");
         }
 
+        /// <summary>Connects to an ELM327 and waits for the end of its init sequence.</summary>
+        public void ConnectElm327(Ecu ecu)
+        {
+            Connect(0, ecu);
+            Ui.WaitUntil(() => Get<ListBox>("listBoxPIDs").Items.Contains("--Status--") && Text("StatusLabel").StartsWith("Protocol:"));
+        }
+
         /// <summary>Adds a sensor to the live list as a double-click on it does.</summary>
         public void AddPid(string name, bool post = false)
         {

@@ -12,11 +12,6 @@ namespace ScanTool.Tests
     {
         private const string Car = "elm327 version=1.5 rpm=1726 map=100 tps=50 speed=88 ect=90 iat=30 o2=0.45 timing=10 load=40 stft=0 volts=12.6 fuelstatus=02 o2sensors=03 obd=01 codes=P0133,P0420";
 
-        private static void Connected(Session s, Ecu ecu)
-        {
-            s.Connect(0, ecu);
-            Ui.WaitUntil(() => s.Get<ListBox>("listBoxPIDs").Items.Contains("--Status--") && s.Text("StatusLabel").StartsWith("Protocol:"));
-        }
 
         private static string Row(Session s, string name, int column) => s.Rows().First(r => r[1] == name)[column];
 
@@ -43,7 +38,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 Assert.Equal("Protocol: AUTOISO91412", s.Text("StatusLabel"));
                 Assert.Equal("Adapter: ELM 1.5, compatible", s.Text("label2"));
                 Assert.Equal("Voltage: 12.6", s.Text("descRate").Trim());
@@ -101,7 +96,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.Show("tabLive");
                 s.AddPid("RPM");
                 s.AddPid("MAP");
@@ -143,7 +138,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.Click("button2", post: true);
                 Assert.Equal("Add at least one sensor before you start logging.", Ui.AnswerMessageBox());
                 s.AddPid("--Loggable--", post: true);
@@ -158,7 +153,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.Click("ButtonReadCEL");
                 Ui.WaitUntil(() => s.Items("listBoxCEL").Length == 2);
                 Assert.Equal(new[] { "P0133", "P0420" }, s.Items("listBoxCEL"));
@@ -181,7 +176,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.AddPid("Fuel System Status", post: true);
                 Assert.Equal("Fuel system: closed loop, using the oxygen sensor", Ui.AnswerMessageBox());
                 s.AddPid("Oxygen Sensors Present", post: true);
@@ -202,7 +197,7 @@ namespace ScanTool.Tests
             {
                 var report = Path.Combine(ScanToolGUI.AssemblyDirectory, "obd2report.htm");
                 File.Delete(report);
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.Click("ButtonReadCEL");
                 Ui.WaitUntil(() => s.Items("listBoxCEL").Length == 2);
                 s.Show("tabScan");

@@ -16,11 +16,6 @@ namespace ScanTool.Tests
 
         private static string Selected(Session s) => Ui.Run(() => s.Get<TabControl>("ScanTabs").SelectedTab.Name);
 
-        private static void Connected(Session s, Ecu ecu)
-        {
-            s.Connect(0, ecu);
-            Ui.WaitUntil(() => s.Get<ListBox>("listBoxPIDs").Items.Contains("--Status--") && s.Text("StatusLabel").StartsWith("Protocol:"));
-        }
 
         [Fact]
         public void TabsNeedAnEcuAndFlashNeedsSupport()
@@ -35,7 +30,7 @@ namespace ScanTool.Tests
                 Assert.Equal(0, Ui.OpenMessageBoxes());
                 Assert.Equal("tabConnect", Selected(s));
 
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.DoubleClick("StatusLabel");
                 s.Show("tabFlash", post: true);
                 Assert.Equal("This adapter does not support flashing.", Ui.AnswerMessageBox());
@@ -53,7 +48,7 @@ namespace ScanTool.Tests
             {
                 s.DoubleClick("StatusLabel");
                 Assert.Equal(new[] { "tabConnect", "tabScan", "tabLive", "tabGraph", "tabTable", "tabFlash", "tabDebug" }, s.Tabs());
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 Assert.Contains(s.Log(), l => l.StartsWith("Connected to ELM327 v1.5"));
                 s.Show("tabDebug");
                 s.Click("buttonclear");
@@ -85,7 +80,7 @@ namespace ScanTool.Tests
             using (var ecu = new Ecu(Car))
             using (var s = new Session())
             {
-                Connected(s, ecu);
+                s.ConnectElm327(ecu);
                 s.Show("tabLive");
                 s.AddPid("RPM");
                 s.AddPid("MAP");
