@@ -169,6 +169,7 @@ namespace ScanTool
             this.descRate.Location = new System.Drawing.Point(10, 110);
             this.descRate.Name = "descRate";
             this.descRate.Size = new System.Drawing.Size(90, 20);
+            this.descRate.AutoSize = true;
             this.descRate.TabIndex = 3;
             // 
             // descPort
@@ -176,6 +177,7 @@ namespace ScanTool
             this.descPort.Location = new System.Drawing.Point(10, 80);
             this.descPort.Name = "descPort";
             this.descPort.Size = new System.Drawing.Size(90, 20);
+            this.descPort.AutoSize = true;
             this.descPort.TabIndex = 1;
             // 
             // cbBaud
@@ -713,6 +715,7 @@ namespace ScanTool
             this.descType.Location = new System.Drawing.Point(10, 140);
             this.descType.Name = "descType";
             this.descType.Size = new System.Drawing.Size(90, 20);
+            this.descType.AutoSize = true;
             this.descType.TabIndex = 5;
             // 
             // tmrOtherTimeout

@@ -118,7 +118,10 @@ namespace ScanTool.Tests
 
         public void Dispose()
         {
-            try { socat.Kill(); socat.WaitForExit(5000); } catch (InvalidOperationException) { }
+            // SIGTERM, so that socat removes its link.
+            Process.Start("kill", socat.Id.ToString()).WaitForExit();
+            if (!socat.WaitForExit(5000))
+                socat.Kill();
         }
     }
 
