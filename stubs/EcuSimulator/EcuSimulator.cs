@@ -177,6 +177,9 @@ namespace EcuSimulator
             return frames;
         }
 
+        /// <summary>The mode 01 PIDs answered, each with the command-line value it encodes.</summary>
+        private static readonly Dictionary<byte, string> PidNames = new Dictionary<byte, string> { { 0x03, "fuelstatus" }, { 0x04, "load" }, { 0x05, "ect" }, { 0x06, "stft" }, { 0x0B, "map" }, { 0x0C, "rpm" }, { 0x0D, "speed" }, { 0x0E, "timing" }, { 0x0F, "iat" }, { 0x11, "tps" }, { 0x13, "o2sensors" }, { 0x14, "o2" }, { 0x1C, "obd" } };
+
         /// <summary>The data bytes of a mode 01 PID in the SAE J1979 encoding, or null if no value was given.</summary>
         private static byte[] Pid(byte pid)
         {
@@ -184,18 +187,16 @@ namespace EcuSimulator
             {
                 case 0x00:
                     uint map = 1u << 31; // PID 01 is always there
-                    var given = new Dictionary<string, int> { { "fuelstatus", 0x03 }, { "load", 0x04 }, { "ect", 0x05 }, { "stft", 0x06 }, { "map", 0x0B }, { "rpm", 0x0C }, { "speed", 0x0D }, { "timing", 0x0E }, { "iat", 0x0F }, { "tps", 0x11 }, { "o2sensors", 0x13 }, { "o2", 0x14 }, { "obd", 0x1C } };
-                    foreach (var v in given)
-                        if (Values.ContainsKey(v.Key))
-                            map |= 1u << (32 - v.Value);
+                    foreach (var v in PidNames)
+                        if (Values.ContainsKey(v.Value))
+                            map |= 1u << (32 - v.Key);
                     return new[] { (byte)(map >> 24), (byte)(map >> 16), (byte)(map >> 8), (byte)map };
                 case 0x01:
                     return new[] { (byte)((codes.Count > 0 ? 0x80 : 0) | codes.Count), (byte)0x07, (byte)0x65, (byte)0x04 };
             }
-            var name = new Dictionary<byte, string> { { 0x03, "fuelstatus" }, { 0x04, "load" }, { 0x05, "ect" }, { 0x06, "stft" }, { 0x0B, "map" }, { 0x0C, "rpm" }, { 0x0D, "speed" }, { 0x0E, "timing" }, { 0x0F, "iat" }, { 0x11, "tps" }, { 0x13, "o2sensors" }, { 0x14, "o2" }, { 0x1C, "obd" } };
-            if (!name.ContainsKey(pid) || !Values.ContainsKey(name[pid]))
+            if (!PidNames.ContainsKey(pid) || !Values.ContainsKey(PidNames[pid]))
                 return null;
-            var value = Value(name[pid]);
+            var value = Value(PidNames[pid]);
             switch (pid)
             {
                 case 0x03:
@@ -215,7 +216,7 @@ namespace EcuSimulator
                     return new[] { Byte((value + 64) * 2) };
                 case 0x13:
                 case 0x1C:
-                    return new[] { Convert.ToByte(Values[name[pid]], 16) };
+                    return new[] { Convert.ToByte(Values[PidNames[pid]], 16) };
                 case 0x14:
                     return new[] { Byte(value * 200), (byte)0xFF };
                 default:
