@@ -143,12 +143,12 @@ namespace ScanTool
             // gbConnection
             // 
             this.gbConnection.Controls.Add(this.h2);
-            this.gbConnection.Controls.Add(this.descRate);
-            this.gbConnection.Controls.Add(this.descPort);
             this.gbConnection.Controls.Add(this.cbBaud);
             this.gbConnection.Controls.Add(this.cbPort);
             this.gbConnection.Controls.Add(this.work);
             this.gbConnection.Controls.Add(this.cbType);
+            this.gbConnection.Controls.Add(this.descRate);
+            this.gbConnection.Controls.Add(this.descPort);
             this.gbConnection.Controls.Add(this.descType);
             this.gbConnection.Controls.Add(this.BlueTooth);
             this.gbConnection.Location = new System.Drawing.Point(8, 8);
@@ -168,16 +168,14 @@ namespace ScanTool
             // 
             this.descRate.Location = new System.Drawing.Point(10, 110);
             this.descRate.Name = "descRate";
-            this.descRate.Size = new System.Drawing.Size(90, 20);
-            this.descRate.AutoSize = true;
+            this.descRate.Size = new System.Drawing.Size(380, 20);
             this.descRate.TabIndex = 3;
             // 
             // descPort
             // 
             this.descPort.Location = new System.Drawing.Point(10, 80);
             this.descPort.Name = "descPort";
-            this.descPort.Size = new System.Drawing.Size(90, 20);
-            this.descPort.AutoSize = true;
+            this.descPort.Size = new System.Drawing.Size(380, 20);
             this.descPort.TabIndex = 1;
             // 
             // cbBaud
@@ -714,8 +712,7 @@ namespace ScanTool
             // 
             this.descType.Location = new System.Drawing.Point(10, 140);
             this.descType.Name = "descType";
-            this.descType.Size = new System.Drawing.Size(90, 20);
-            this.descType.AutoSize = true;
+            this.descType.Size = new System.Drawing.Size(380, 20);
             this.descType.TabIndex = 5;
             // 
             // tmrOtherTimeout
@@ -735,7 +732,6 @@ namespace ScanTool
             // 
             // tmrSerialPortListUpdate
             // 
-            this.tmrSerialPortListUpdate.Enabled = true;
             this.tmrSerialPortListUpdate.Interval = 1000;
             this.tmrSerialPortListUpdate.Tick += new System.EventHandler(this.tmrSerialPortListUpdate_Tick);
             // 

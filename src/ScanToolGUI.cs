@@ -333,6 +333,8 @@ namespace ScanTool
             catch{}
             try { cbBaud.SelectedIndex = Properties.Settings.Default.Baud; } catch { }
             Licencecheck();
+            // Started only now: its port pick saves the settings, which must be restored first.
+            tmrSerialPortListUpdate.Enabled = true;
         }
 
 

@@ -90,6 +90,9 @@ namespace DynoHost
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // As a Windows Forms program on .NET: an exception from an event handler is shown in a box
+            // and the program goes on (Mono would end Application.Run without this handler).
+            Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name);
             var folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
             Application.Run(new DynoHostForm(folder));
         }

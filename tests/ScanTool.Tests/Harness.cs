@@ -135,7 +135,8 @@ namespace ScanTool.Tests
         public readonly IDataIOProvider Plugin;
         public readonly Form Window;
 
-        public Session()
+        /// <param name="openAfterMs">how long the host runs before the user opens the window</param>
+        public Session(int openAfterMs = 0)
         {
             Ui.Errors.Clear();
             Ui.Run(() =>
@@ -146,6 +147,7 @@ namespace ScanTool.Tests
             });
             Host = Ui.Run(() => Application.OpenForms.OfType<DynoHostForm>().Last());
             Plugin = Host.Plugins.Single();
+            Thread.Sleep(openAfterMs);
             Ui.Run(() => Plugin.pluginMenuEntry.PerformClick());
             Window = (Form)Plugin.GetType().GetField("ScanToolGUI", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Plugin);
             Ui.WaitUntil(() => Window.Visible);

@@ -42,6 +42,7 @@ namespace ScanTool.Tests
                 Assert.Equal("Protocol: AUTOISO91412", s.Text("StatusLabel"));
                 Assert.Equal("Adapter: ELM 1.5, compatible", s.Text("label2"));
                 Assert.Equal("Voltage: 12.6", s.Text("descRate").Trim());
+                Assert.False(Ui.Run(() => s.Get<Label>("descPort").Bounds.IntersectsWith(s.Get<Label>("descRate").Bounds)));
                 Assert.Equal(new[] { "--Loggable--", "Battery", "MAP", "RPM", "O2", "TPS", "Speed", "IAT", "ECT", "Timing Advance", "Engine Load", "Short Term Fuel Trim", "--Status--", "Fuel System Status", "Oxygen Sensors Present", "OBD Compliance" }, s.Items("listBoxPIDs"));
                 Assert.DoesNotContain("tabFlash", s.Tabs());
 

@@ -143,6 +143,7 @@ namespace ScanTool.Tests
                     s.Get<ComboBox>("cbType").SelectedIndex = 2;
                     s.Get<ComboBox>("cbBaud").SelectedIndex = 4;
                     s.Get<TrackBar>("trackBar1").Value = 500;
+                    s.Get<CheckBox>("logtoguage").Checked = true;
                 });
                 File.WriteAllText(report, "old report");
                 Ui.Run(() => s.Window.Close());
@@ -154,16 +155,26 @@ namespace ScanTool.Tests
                 Assert.Equal("QD2 (Honda OBD1)", s.Text("cbType"));
             }
 
-            // What was saved on disk is what the next start reads.
+            // What was saved on disk is what the next start reads, even when the host runs past a
+            // tick of the port list timer (with a port to list) before the window is opened.
             var settings = Type.GetType("ScanTool.Properties.Settings, ScanTool").GetProperty("Default").GetValue(null);
+            object Saved(string name)
+            {
+                settings.GetType().GetMethod("Reload").Invoke(settings, null);
+                return settings.GetType().GetProperty(name).GetValue(settings);
+            }
             settings.GetType().GetMethod("Reload").Invoke(settings, null);
             try
             {
-                using (var s = new Session())
+                using (new Ecu(Car))
+                using (var s = new Session(openAfterMs: 2500))
                 {
                     Assert.Equal("QD2 (Honda OBD1)", s.Text("cbType"));
                     Assert.Equal("115200", s.Text("cbBaud"));
                     Assert.Equal(500, Ui.Run(() => s.Get<TrackBar>("trackBar1").Value));
+                    Assert.True(Ui.Run(() => s.Get<CheckBox>("logtoguage").Checked));
+                    Assert.Equal(500, Saved("RefreshRate"));
+                    Assert.Equal(true, Saved("LogGauges"));
                 }
             }
             finally
