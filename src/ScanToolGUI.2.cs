@@ -111,12 +111,10 @@ namespace ScanTool
                                     if (serialBuffer.ToString().Contains("ELM327"))
                                     {
                                         Log("Connected to " + serialBuffer);
-                                        // AT@1 is sent at once and, when at2 is set, AT@2 is
-                                        // written right behind it. The reply to AT@1 is logged at
-                                        // prompt 8 as the device description.
-                                        sp.Write("AT@1\r");
-                                        if (at2)
-                                            sp.Write("AT@2\r");
+                                        // AT@1 asks for the device description; when at2 is set,
+                                        // AT@2 is sent in its place. One command gives one prompt,
+                                        // so its reply is logged at prompt 8.
+                                        sp.Write(at2 ? "AT@2\r" : "AT@1\r");
                                     }
                                     else
                                     {
@@ -156,9 +154,9 @@ namespace ScanTool
                                     if (serialBuffer.ToString().Contains("UNABLE TO CONNECT"))
                                     {
                                         // One retry: at2 is set and the connection is rebuilt
-                                        // through OBD2(), which makes the identity step also send
-                                        // AT@2. On the second failure at2 is cleared so the next
-                                        // connect starts without it.
+                                        // through OBD2(), which makes the identity step send AT@2.
+                                        // On the second failure at2 is cleared so the next connect
+                                        // starts without it, and the failure is logged.
                                         if (!at2)
                                         {
                                             at2 = true;
@@ -168,12 +166,9 @@ namespace ScanTool
                                         else
                                         {
                                             at2 = false;
+                                            LogError(SETLANG("END"));
+                                            DisconnectAndTidyUp();
                                         }
-                                        // This error and disconnect run after the retry branch as
-                                        // well, so the retry path also logs the failure and
-                                        // disconnects again.
-                                        LogError(SETLANG("END"));
-                                        DisconnectAndTidyUp();
                                     }
                                     else
                                     {
@@ -246,16 +241,16 @@ namespace ScanTool
                                     Log(serialBuffer.ToString());
                                     if (serialBuffer.ToString().Contains("ELM327"))
                                         cmd = "ELM";
-                                    // Any "V" or "." makes this try to read a battery value. The
-                                    // regex keeps only the first run of digits, so "12.6V" gives
-                                    // "12" and the fraction is lost. A buffer with no digits makes
-                                    // float.Parse throw here, outside the try below.
-                                    if (serialBuffer.ToString().Contains("V"))
+                                    // Any "V" or "." with a digit makes this read a battery value.
+                                    // The regex keeps only the first run of digits, so "12.6V"
+                                    // gives "12" and the fraction is lost. A buffer with no digits,
+                                    // such as the SEARCHING... progress text, is not read.
+                                    if (serialBuffer.ToString().Contains("V") && Regex.IsMatch(serialBuffer.ToString(), @"\d"))
                                     {
                                         lBattery = serialBuffer.Replace("V", "").ToString();
                                         lBattery = float.Parse(Regex.Match(lBattery, @"\d+").Value).ToString();
                                     }
-                                    if (serialBuffer.ToString().Contains("."))
+                                    if (serialBuffer.ToString().Contains(".") && Regex.IsMatch(serialBuffer.ToString(), @"\d"))
                                     {
                                         lBattery = serialBuffer.Replace("V", "").ToString();
                                         lBattery = float.Parse(Regex.Match(lBattery, @"\d+").Value).ToString();
@@ -528,15 +523,15 @@ namespace ScanTool
                                                     if (Allowmsg)
                                                     {
                                                         Allowmsg = false;
-                                                        // The hex byte text is matched as-is, so "16" means
-                                                        // byte 0x16, not the value 16.
+                                                        // The hex byte text is matched as-is, so the value 16
+                                                        // is "10".
                                                         switch (result12[1].Substring(0, 2))
                                                         {
                                                             case "01": MessageBox.Show(SETLANG("O21")); break;
                                                             case "02": MessageBox.Show(SETLANG("O22")); break;
                                                             case "04": MessageBox.Show(SETLANG("O24")); break;
                                                             case "08": MessageBox.Show(SETLANG("O28")); break;
-                                                            case "16": MessageBox.Show(SETLANG("O16")); break;
+                                                            case "10": MessageBox.Show(SETLANG("O16")); break;
                                                         }
                                                     }
 
@@ -932,6 +927,7 @@ namespace ScanTool
                     cmd = "RPMLOW";
                     byte[] buffer = { 0x10 };
                     sp.Write(buffer, 0, buffer.Length);
+                    tmrSerialTimeout.Enabled = true;
                 }
                 else
                 {
@@ -996,6 +992,7 @@ namespace ScanTool
                     cmd = "RPMLOW";
                     byte[] buffer = { 0x10 };
                     sp.Write(buffer, 0, buffer.Length);
+                    tmrSerialTimeout.Enabled = true;
                 }
                 else
                 {
@@ -1139,6 +1136,7 @@ namespace ScanTool
                 {
                     listBoxCEL.Items.Clear();
                     listBoxCEL.Items.Add(SETLANG("NCC"));
+                    olddtc = cel;
                 }
                 else
                 {
@@ -1148,9 +1146,8 @@ namespace ScanTool
                     {
                         listBoxCEL.Items.Clear();
                         char[] cArray = cel.ToCharArray();
-                        // Only the first 31 of the 32 bits are scanned, so the top bit of the
-                        // fourth byte is never listed. Bit i shows as code i+1.
-                        for (int i = 0; i < 31;i++)
+                        // All 32 bits are scanned. Bit i shows as code i+1.
+                        for (int i = 0; i < 32;i++)
                         {
                             if (cArray[i].ToString() == "1")
                             {

@@ -45,9 +45,8 @@ namespace ScanTool
 
                     // Integer division happens before the float conversion, so the result is
                     // whole. For example, a period of 1250 (B=4, A=226) gives 1875000 / 1250 =
-                    // 1500 rpm. A period of 0 throws DivideByZeroException, which the outer catch
-                    // logs.
-                    float rpm = 1875000 / (B * 256 + A);
+                    // 1500 rpm. A period of 0, the engine stopped, gives 0 rpm.
+                    float rpm = (B * 256 + A) == 0 ? 0 : 1875000 / (B * 256 + A);
                     // Raw count from bytes 8:7, less an offset of 24, then scaled by 1/4 and 1/57.
                     // For example, M=2, L=88 gives 512+88-24 = 576, then 144, then about 2.53.
                     double injduty = ((M * 256) + L - 24);
@@ -95,11 +94,12 @@ namespace ScanTool
                     string dtc = Reverse(ToBitsString(O)) + Reverse(ToBitsString(P)) + Reverse(ToBitsString(Q)) + Reverse(ToBitsString(R));
 
                     // When the flags equal emptyerror, the list is replaced by the "no codes"
-                    // message on every frame.
+                    // message on every frame, and they are kept so returning codes are listed.
                     if (dtc == emptyerror)
                     {
                         listBoxCEL.Items.Clear();
                         listBoxCEL.Items.Add((object)SETLANG("NCC"));
+                        olddtc = dtc;
                     }//clear code msgs
                     else
                     {
@@ -109,9 +109,8 @@ namespace ScanTool
                         {
                             listBoxCEL.Items.Clear();
                             char[] list = dtc.ToCharArray();
-                            // Only the first 31 positions are examined, so the string must hold at
-                            // least 31 characters.
-                            for (int i = 0; i < 31; i++)
+                            // All 32 positions are examined.
+                            for (int i = 0; i < 32; i++)
                             {
                                 if (list[i] == '1')
                                     listBoxCEL.Items.Add(i + 1);
@@ -177,7 +176,7 @@ namespace ScanTool
                 byte R = byteData[15];//dtc
 
 
-                float rpm = 1875000 / (B * 256 + A);
+                float rpm = (B * 256 + A) == 0 ? 0 : 1875000 / (B * 256 + A);
                 // Pulse width is the 16-bit count at bytes 18:17 × 3.2 / 1000. For example, a
                 // count of 1000 gives 3.2.
                 double injpw = ((256 * M) + L) * 3.20000004768372 / 1000;
@@ -214,6 +213,7 @@ namespace ScanTool
                 {
                     listBoxCEL.Items.Clear();
                     listBoxCEL.Items.Add((object)SETLANG("NCC"));
+                    olddtc = dtc;
                 }//clear code msgs
                 else
                 {
@@ -384,7 +384,8 @@ namespace ScanTool
 
             if (!listBoxCEL.Items.Contains(Code3) && !(Code3.Contains("P0000")))
             { listBoxCEL.Items.Add(Code3); }
-            listBoxCEL.SelectedIndex = 0;
+            if (listBoxCEL.Items.Count > 0)
+                listBoxCEL.SelectedIndex = 0;
         }
 
         private void CommandQ(string c)

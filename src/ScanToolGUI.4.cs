@@ -43,6 +43,7 @@ namespace ScanTool
                 }
                 catch
                 {
+                    if (sp != null) sp.Close();
                     MessageBox.Show(SETLANG("SWWP"));
                     connected = 0;
                     ELMState();
@@ -84,6 +85,7 @@ namespace ScanTool
                 }
                 catch
                 {
+                    if (sp != null) sp.Close();
                     MessageBox.Show(SETLANG("SWWP"));
                     connected = 0;
                     ELMState();
@@ -125,6 +127,7 @@ namespace ScanTool
                 }
                 catch
                 {
+                    if (sp != null) sp.Close();
                     MessageBox.Show(SETLANG("SWWP"));
                     connected = 0;
                     ELMState();
@@ -178,6 +181,7 @@ namespace ScanTool
                 }
                 catch
                 {
+                    if (sp != null) sp.Close();
                     MessageBox.Show(SETLANG("SWWP"));
                     connected = 0;
                     ELMState();

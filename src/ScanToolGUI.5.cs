@@ -178,9 +178,8 @@ namespace ScanTool
                 map = Convert.ToInt32(DMAP);
 
 
-            // Upper bounds are inclusive and follow the row headers. Any speed above 7000 lands on
-            // row 15 (7500), so row 16 (8000) is never selected. Negative values fall to row 0.
-            // Example: 2100 gives row 5 (2592).
+            // Upper bounds are inclusive and follow the row headers. Any speed above 7500 lands on
+            // row 16 (8000). Negative values fall to row 0. Example: 2100 gives row 5 (2592).
             if (rpm <= 500)
                 row = 0;
             else if (rpm <= 700)
@@ -211,8 +210,10 @@ namespace ScanTool
                 row = 13;
             else if (rpm <= 7000)
                 row = 14;
-            else if (rpm >= 7001)
+            else if (rpm <= 7500)
                 row = 15;
+            else if (rpm >= 7501)
+                row = 16;
             else
                 row = 0;
 

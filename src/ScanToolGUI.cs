@@ -527,7 +527,7 @@ namespace ScanTool
             {
                 // A file on disk overrides the bundled archive entry by entry. Each flag marks a
                 // text already loaded, so loadinternal fills in only the ones the file lacks.
-                using (FileStream zipToOpen = new FileStream(extDAT, FileMode.Open))
+                using (FileStream zipToOpen = new FileStream(extDAT, FileMode.Open, FileAccess.Read))
                 {
                     using (ZipArchive archive = new ZipArchive(zipToOpen, ZipArchiveMode.Read))
                     {

@@ -6,8 +6,9 @@
 //                    timing=10 load=40 stft=0 volts=12.6 codes=P0133,P0420
 //   EcuSimulator.exe qd3 rpm=1500 map=2.5 tps=30 speed=60 o2=0.5 iat=30 ect=85 timing=15
 //                    knock=2 volts=13.8 inj=2.5 codes=1,7,16
-// Flags: unable (0100 answers UNABLE TO CONNECT), badsum (QD3 frames carry a wrong checksum),
-// silent=N (no answer after N replies). For the Honda modes map is the sensor voltage (0-5).
+// Flags: unable[=N] (0100 answers UNABLE TO CONNECT, every time or the first N times), badsum
+// (QD3 frames carry a wrong checksum), silent=N (no answer after N replies). For the Honda modes
+// map is the sensor voltage (0-5).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +25,8 @@ namespace EcuSimulator
         private static int replies;
         private static bool echo = true;
         private static bool headers;
+        private static bool searching;
+        private static int unableReplies;
         private static List<string> codes = new List<string>();
 
         public static void Main(string[] args)
@@ -116,8 +119,10 @@ namespace EcuSimulator
                 case "ATH1":
                     headers = command == "ATH1";
                     return new[] { "OK" };
-                case "ATL0":
                 case "ATSP0":
+                    searching = true;
+                    return new[] { "OK" };
+                case "ATL0":
                     return new[] { "OK" };
                 case "AT@1":
                     return new[] { "OBDII to RS232 Interpreter" };
@@ -133,14 +138,17 @@ namespace EcuSimulator
             }
             if (command.Length == 4 && command.StartsWith("01"))
             {
-                if (command == "0100" && Values.ContainsKey("unable"))
-                    return new[] { "UNABLE TO CONNECT" };
+                // After ATSP0 the first request makes the adapter search for the protocol.
+                var progress = searching ? new[] { "SEARCHING..." } : new string[0];
+                searching = false;
+                if (command == "0100" && Values.ContainsKey("unable") && (Values["unable"] == "" || unableReplies++ < Value("unable")))
+                    return progress.Concat(new[] { "UNABLE TO CONNECT" });
                 var data = Pid(Convert.ToByte(command.Substring(2), 16));
                 if (data == null)
-                    return new[] { "NO DATA" };
+                    return progress.Concat(new[] { "NO DATA" });
                 var frame = new List<byte> { 0x41, Convert.ToByte(command.Substring(2), 16) };
                 frame.AddRange(data);
-                return new[] { Frame(frame.ToArray()) };
+                return progress.Concat(new[] { Frame(frame.ToArray()) });
             }
             return new[] { "?" };
         }

@@ -44,6 +44,13 @@ namespace ScanTool.Tests
                 Assert.Equal("Throttle position sensor", s.Text("txtDTCD"));
                 Assert.Empty(Ui.Run(() => { s.Click("ClearDTC"); return s.Items("listBoxCEL"); }));
                 Ui.WaitUntil(() => s.Items("listBoxCEL").Length == 3);
+                // A frame with no codes set, then the ECU's frames with the same codes again.
+                var noCodes = new byte[41];
+                noCodes[2] = 0xE2;
+                noCodes[3] = 4;
+                noCodes[40] = 0xE6;
+                Assert.Equal(new[] { "No codes stored" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcressQD3(noCodes); return s.Items("listBoxCEL"); }));
+                Ui.WaitUntil(() => s.Items("listBoxCEL").Length == 3);
                 Assert.Empty(Ui.Errors);
             }
         }
@@ -91,6 +98,10 @@ namespace ScanTool.Tests
                 s.Show("tabScan");
                 Ui.Run(() => s.Get<ListBox>("listBoxCEL").SelectedIndex = 7);
                 Assert.Equal("Linear air-fuel sensor", s.Text("txtDTCD"));
+                // With the engine stopped the rpm period is 0; the rest of the frame still counts.
+                var stopped = new byte[26];
+                stopped[25] = 135;
+                Assert.Equal(new[] { "Voltage: 13", "0" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcressISR(stopped); return new[] { s.Text("descRate"), s.Get<string>("lrpm") }; }));
             }
         }
 

@@ -26,6 +26,8 @@ namespace ScanTool.Tests
             try
             {
                 Ui.Run(ForgetTexts);
+                // The file is open in another reader that lets nobody write to it, so it can be read but not written.
+                using (File.Open(dat, FileMode.Open, FileAccess.Read, FileShare.Read))
                 using (var ecu = new Ecu("elm327 rpm=800 codes=P0133,P1234"))
                 using (var s = new Session())
                 {

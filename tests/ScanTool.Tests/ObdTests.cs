@@ -67,15 +67,20 @@ namespace ScanTool.Tests
         }
 
         [Fact]
-        public void UnableToConnectEndsInErrorAndDisconnects()
+        public void UnableToConnectIsRetriedOnceThenEndsInErrorAndDisconnects()
         {
             using (var ecu = new Ecu("elm327 unable rpm=800"))
+            using (var once = new Ecu("elm327 unable=1 rpm=800 volts=12.6"))
             using (var s = new Session())
             {
                 s.Connect(0, ecu);
                 Ui.WaitUntil(() => s.Log().Contains("Unable to connect to the ECU. Check the ignition and the cable."));
                 Ui.WaitUntil(() => s.Text("StatusLabel") == "Disconnected" && !s.Get<System.IO.Ports.SerialPort>("sp").IsOpen);
                 Assert.Empty(s.Items("listBoxPIDs"));
+
+                s.ConnectElm327(once);
+                Assert.Equal("Protocol: AUTOISO91412", s.Text("StatusLabel"));
+                Assert.Equal("Voltage: 12.6", s.Text("descRate").Trim());
             }
         }
 
@@ -161,6 +166,13 @@ namespace ScanTool.Tests
                 Assert.Equal("O2 Sensor Circuit Slow Response Bank 1 Sensor 1", s.Text("txtDTCD"));
                 Ui.Run(() => s.Get<ListBox>("listBoxCEL").SelectedIndex = 1);
                 Assert.Equal("Catalyst System Efficiency Below Threshold Bank 1", s.Text("txtDTCD"));
+                // Two modules answer, the first with no codes.
+                Ui.Run(() =>
+                {
+                    s.Get<ListBox>("listBoxCEL").Items.Clear();
+                    ((ScanToolGUI)s.Window).filtercodes("48 6B 18 43 00 00 00 00 00 00 0E\r48 6B 10 43 01 33 00 00 00 00 3A\r");
+                });
+                Assert.Equal(new[] { "P0133" }, s.Items("listBoxCEL"));
 
                 s.Click("ClearDTC", post: true);
                 Assert.StartsWith("Are you sure you want to clear the trouble codes?", Ui.AnswerMessageBox(DialogResult.Yes));

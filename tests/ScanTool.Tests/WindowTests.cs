@@ -102,6 +102,12 @@ namespace ScanTool.Tests
                 Ui.WaitUntil(() => grid.CurrentCell != null && grid.CurrentCell.RowIndex == 5 && grid.CurrentCell.ColumnIndex == 4);
                 s.Click("StopTable");
                 Assert.False(Ui.Run(() => s.Get<Timer>("trace").Enabled));
+
+                // Above 7500 rpm the trace picks the last row, 8000.
+                s.Click("button2");
+                Ui.Run(() => ((ScanToolGUI)s.Window).DRPM = 7800);
+                s.Click("StartTable");
+                Ui.WaitUntil(() => grid.CurrentCell.RowIndex == 16);
             }
         }
 
