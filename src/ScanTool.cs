@@ -40,7 +40,7 @@ namespace ScanTool
         private OnePlugInDataConnection RPM = new OnePlugInDataConnection();
         private OnePlugInDataConnection O2 = new OnePlugInDataConnection();
         private OnePlugInDataConnection TPS = new OnePlugInDataConnection();
-        private OnePlugInDataConnection Speeed = new OnePlugInDataConnection();
+        private OnePlugInDataConnection Speed = new OnePlugInDataConnection();
         private OnePlugInDataConnection IAT = new OnePlugInDataConnection();
         private OnePlugInDataConnection ECT = new OnePlugInDataConnection();
         private OnePlugInDataConnection TimingAdvance = new OnePlugInDataConnection();
@@ -93,13 +93,13 @@ namespace ScanTool
             TPS.applyNoiseFiltering = true;
             this.pluginDataConnections.Add(TPS);
 
-            Speeed.name = "Speed[ScanTool]";
-            Speeed.unit = "KPH";
-            Speeed.graphPane = 1;
-            Speeed.isY2Axis = true;
-            Speeed.showGaugeInRunWindow = true;
-            Speeed.applyNoiseFiltering = true;
-            this.pluginDataConnections.Add(Speeed);
+            Speed.name = "Speed[ScanTool]";
+            Speed.unit = "KPH";
+            Speed.graphPane = 1;
+            Speed.isY2Axis = true;
+            Speed.showGaugeInRunWindow = true;
+            Speed.applyNoiseFiltering = true;
+            this.pluginDataConnections.Add(Speed);
 
             IAT.name = "IAT[ScanTool]";
             IAT.unit = "C";
@@ -178,7 +178,7 @@ namespace ScanTool
             RPM.y = 0;
             O2.y = 0;
             TPS.y = 0;
-            Speeed.y = 0;
+            Speed.y = 0;
             IAT.y = 0;
             ECT.y = 0;
             TimingAdvance.y = 0;
@@ -201,7 +201,7 @@ namespace ScanTool
             this.RPM.y = this.ScanToolGUI.DRPM;
             this.O2.y = this.ScanToolGUI.DO2;
             this.TPS.y = this.ScanToolGUI.DTPS;
-            this.Speeed.y = this.ScanToolGUI.DSpeed;
+            this.Speed.y = this.ScanToolGUI.DSpeed;
             this.IAT.y = this.ScanToolGUI.DIAT;
             this.ECT.y = this.ScanToolGUI.DECT;
             this.TimingAdvance.y = this.ScanToolGUI.DTimingAdvance;

@@ -8,7 +8,7 @@ namespace ScanTool
 {
     public partial class ScanToolGUI : Form
     {
-        public void ProcressQD3(byte[] byteData)
+        public void ProcessQD3(byte[] byteData)
         {
             try
             {//QD3
@@ -151,7 +151,7 @@ namespace ScanTool
         /// Decodes an ISR frame using the same formulas as QD3, but from different byte offsets.
         /// There is no checksum check on this path.
         /// </summary>
-        public void ProcressISR(byte[] byteData)
+        public void ProcessISR(byte[] byteData)
         {
             //EX EVO 1g ISR12 E100177
             try
@@ -652,18 +652,18 @@ namespace ScanTool
                 // ticks cannot overlap. It is restarted only at the end of a successful pass.
                 livedata.Enabled = false;
                 // The index wraps to 0 after the last entry in livelist.
-                if (i7 == livelist.Count()) { i7 = 0; }
+                if (livelistIndex == livelist.Count()) { livelistIndex = 0; }
                 // Battery voltage is read with the adapter's ATRV command, not with a mode 01
                 // request.
-                if (listViewLive.Items[i7].SubItems[0].Text == "9A")
+                if (listViewLive.Items[livelistIndex].SubItems[0].Text == "9A")
                 {
                     sp.Write("ATRV" + "\r");
                 }
                 else
                 {
-                    CommandQ("01" + listViewLive.Items[i7].SubItems[0].Text);
+                    CommandQ("01" + listViewLive.Items[livelistIndex].SubItems[0].Text);
                 }
-                i7++;
+                livelistIndex++;
 
                 updateDs();
                 updatelist();
@@ -680,7 +680,7 @@ namespace ScanTool
                 MessageBox.Show(ex.Message);//Shows port problems instantly
                 livedata.Enabled = false;
                 button2.Text = SETLANG("CLB");
-                i7 = 0;
+                livelistIndex = 0;
             }
         }
 

@@ -300,20 +300,20 @@ namespace ScanTool
             // choices are rebuilt afterwards in every case.
             if (!livedata.Enabled && cbType.SelectedIndex == 0)
             {
-                var num = 0;
+                var row = 0;
                 foreach (ListViewItem item in listViewLive.Items)
                 {
                     // Column 1 holds a short label. These replacements turn the short labels back
                     // into the list names, so the Contains test can spot a sensor that is already
                     // listed. For example, "STFT" becomes "Short Term Fuel", which is contained in
                     // "Short Term Fuel Trim", so that sensor is not added twice.
-                    var sb = new StringBuilder(listViewLive.Items[num].SubItems[1].Text);
+                    var sb = new StringBuilder(listViewLive.Items[row].SubItems[1].Text);
                     var b = sb.Replace("BTDC", "Timing Advance").Replace("Load%", "Engine Load").Replace("STFT", "Short Term Fuel").ToString();
                     if (listBoxPIDs.GetItemText(listBoxPIDs.SelectedItem).Contains(b))
                     {
                         return;
                     }
-                    num++;
+                    row++;
                 }
                 if (listBoxPIDs.GetItemText(listBoxPIDs.SelectedItem) == "MAP")
                 {
@@ -493,21 +493,21 @@ namespace ScanTool
                     MessageBox.Show(SETLANG("N1PID"));
                     return;
                 }
-                var num = 0;
+                var row = 0;
                 foreach (ListViewItem item in listViewLive.Items)
                 {
-                    // Only the PID codes from column 0 are queued. The i7 reset below makes the
-                    // cycle start from the first one.
-                    livelist.Add(listViewLive.Items[num].SubItems[0].Text);
-                    num++;
+                    // Only the PID codes from column 0 are queued. The livelistIndex reset below
+                    // makes the cycle start from the first one.
+                    livelist.Add(listViewLive.Items[row].SubItems[0].Text);
+                    row++;
                 }
-                i7 = 0;
+                livelistIndex = 0;
                 livedata.Enabled = true;
                 button2.Text = SETLANG("STLG");
             }
             else
             {
-                i7 = 0;
+                livelistIndex = 0;
                 livedata.Enabled = false;
                 button2.Text = SETLANG("CLB");
             }
@@ -654,7 +654,7 @@ namespace ScanTool
                 var dtcData = "";
                 var tablefooter =
                     "\r\n</tbody>\r\n</table>\r\n<div class='footer'>\r\n<p>Scantool plugin written by bralavia<br></p>\r\n</div>\r\n</body>\r\n</html>";
-                var num2 = 0;
+                var code = 0;
                 if (listBoxCEL.Items.Count == 0)
                 {
                     MessageBox.Show(SETLANG("NECR"));
@@ -664,16 +664,16 @@ namespace ScanTool
                 {
                     if (cbType.SelectedIndex == 0)
                     {
-                        // listitem and Items[num2] are the same entry. Type 0 uses the OBD2
+                        // listitem and Items[code] are the same entry. Type 0 uses the OBD2
                         // description table and the other types use DtcOBD1H.
-                        dtcData = dtcData + "<tr><td>" + listitem + "</td>\r\n<td>" + DtcDescriptions(listBoxCEL.Items[num2].ToString()) +
+                        dtcData = dtcData + "<tr><td>" + listitem + "</td>\r\n<td>" + DtcDescriptions(listBoxCEL.Items[code].ToString()) +
                             "</td></tr>\r\n";
                     }
                     else
                     {
-                        dtcData = dtcData + "<tr><td>" + listitem + "</td>\r\n<td>" + DtcOBD1H(listBoxCEL.Items[num2].ToString()) + "</td></tr>\r\n";
+                        dtcData = dtcData + "<tr><td>" + listitem + "</td>\r\n<td>" + DtcOBD1H(listBoxCEL.Items[code].ToString()) + "</td></tr>\r\n";
                     }
-                    num2++;
+                    code++;
                 }
                 // The report file is overwritten on every print. Process.Start opens it with
                 // whatever program is registered for .htm files.
@@ -704,13 +704,13 @@ namespace ScanTool
 
         private void button1_Click(object sender, EventArgs e)
         {
-            var num = 0;
+            var row = 0;
             foreach (ListViewItem item in listViewLive.Items)
             {
                 // Only columns 3 and 4 are reset; column 2 keeps its current value.
-                listViewLive.Items[num].SubItems[3].Text = "000";
-                listViewLive.Items[num].SubItems[4].Text = "000";
-                num++;
+                listViewLive.Items[row].SubItems[3].Text = "000";
+                listViewLive.Items[row].SubItems[4].Text = "000";
+                row++;
             }
         }
 
@@ -815,7 +815,7 @@ namespace ScanTool
         {
             var list = SerialPort.GetPortNames().ToList();
             list.Sort();
-            var flag2 = false;
+            var changed = false;
             // The sorted port names are compared with the combo items, and the combo is rebuilt
             // only if they differ. This keeps the user's selection from being reset on every timer
             // tick.
@@ -825,15 +825,15 @@ namespace ScanTool
                 {
                     if (list[i] != cbPort.Items[i].ToString())
                     {
-                        flag2 = true;
+                        changed = true;
                     }
                 }
             }
             else
             {
-                flag2 = true;
+                changed = true;
             }
-            if (flag2)
+            if (changed)
             {
                 cbPort.Items.Clear();
                 var items = cbPort.Items;
@@ -894,12 +894,12 @@ namespace ScanTool
                             // becomes 85. Convert.ToInt32 rounds half to even, so 1.5 already
                             // rounds to 2 and is not scaled, while 1.4 rounds to 1 and becomes
                             // 140.
-                            var num2 = Convert.ToInt32(DMAP);
+                            var value = Convert.ToInt32(DMAP);
                             if (Convert.ToInt32(DMAP) < 2)
                             {
-                                num2 = Convert.ToInt32(DMAP * 100f);
+                                value = Convert.ToInt32(DMAP * 100f);
                             }
-                            return num2;
+                            return value;
                         }
                     case "RPM":
                         return Convert.ToInt32(DRPM);
@@ -909,12 +909,12 @@ namespace ScanTool
                         return Convert.ToInt32(DSpeed);
                     case "O2":
                         {
-                            var num = Convert.ToInt32(DO2);
+                            var value = Convert.ToInt32(DO2);
                             if (Convert.ToInt32(DO2) < 2)
                             {
-                                num = Convert.ToInt32(DO2 * 100f);
+                                value = Convert.ToInt32(DO2 * 100f);
                             }
-                            return num;
+                            return value;
                         }
                     case "IAT":
                         return Convert.ToInt32(DIAT);

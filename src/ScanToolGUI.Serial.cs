@@ -423,25 +423,25 @@ namespace ScanTool
 
                                             case "MAP":
                                                 {
-                                                    string[] result2 = Regex.Split(serialBuffer.ToString(), "41 0B ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 0B ");
                                                     // Byte A is kPa, so "41 0B 64" gives 0x64 = 100.
-                                                    lmap = result2[1].Substring(0, 2);
+                                                    lmap = parts[1].Substring(0, 2);
                                                     lmap = Convert.ToInt32(lmap, 16).ToString();
                                                     break;
                                                 }
                                             case "RPM":
                                                 {
-                                                    string[] result3 = Regex.Split(serialBuffer.ToString(), "41 0C ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 0C ");
                                                     // RPM = (A*256 + B) / 4 in integer math, so "41 0C
                                                     // 1A F8" gives (26*256+248)/4 = 1726.
-                                                    int Result3_1 = Convert.ToInt32(result3[1].Substring(0, 2), 16) * 256 + Convert.ToInt32(result3[1].Substring(3, 2), 16);
-                                                    lrpm = (Result3_1 / 4).ToString();
+                                                    int quarterRpm = Convert.ToInt32(parts[1].Substring(0, 2), 16) * 256 + Convert.ToInt32(parts[1].Substring(3, 2), 16);
+                                                    lrpm = (quarterRpm / 4).ToString();
                                                     break;
                                                 }
                                             case "TPS":
                                                 {
-                                                    string[] result4 = Regex.Split(serialBuffer.ToString(), "41 11 ");
-                                                    ltps = result4[1].Substring(0, 2);
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 11 ");
+                                                    ltps = parts[1].Substring(0, 2);
                                                     // Throttle % = A*100/255 in integer math, so 0xFF
                                                     // gives 100 and 0x80 gives 50.
                                                     ltps = (Convert.ToInt32(ltps, 16) * 100 / 255).ToString();
@@ -449,8 +449,8 @@ namespace ScanTool
                                                 }
                                             case "Speed":
                                                 {
-                                                    string[] result5 = Regex.Split(serialBuffer.ToString(), "41 0D ");
-                                                    lspeed = result5[1].Substring(0, 2);
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 0D ");
+                                                    lspeed = parts[1].Substring(0, 2);
 
 
                                                     // Speed is byte A in km/h with no scaling.
@@ -460,9 +460,9 @@ namespace ScanTool
                                                 }
                                             case "O2":
                                                 {
-                                                    string[] result6 = Regex.Split(serialBuffer.ToString(), "41 14 ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 14 ");
 
-                                                    lo2 = (int.Parse(result6[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
+                                                    lo2 = (int.Parse(parts[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
                                                     // O2 sensor voltage = A/200, so 0xC8 = 200 gives 1
                                                     // V.
                                                     lo2 = ((float.Parse(lo2)) / 200.0).ToString();
@@ -470,8 +470,8 @@ namespace ScanTool
                                                 }
                                             case "IAT":
                                                 {
-                                                    string[] result7 = Regex.Split(serialBuffer.ToString(), "41 0F ");
-                                                    liat = result7[1].Substring(0, 2);
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 0F ");
+                                                    liat = parts[1].Substring(0, 2);
                                                     // Temperatures are byte A minus 40 in °C, so 0x00
                                                     // gives -40 and 0x5A gives 50.
                                                     liat = (Convert.ToInt32(liat, 16) - 40).ToString();
@@ -479,16 +479,16 @@ namespace ScanTool
                                                 }
                                             case "ECT":
                                                 {
-                                                    string[] result8 = Regex.Split(serialBuffer.ToString(), "41 05 ");
-                                                    lect = result8[1].Substring(0, 2);
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 05 ");
+                                                    lect = parts[1].Substring(0, 2);
                                                     lect = (Convert.ToInt32(lect, 16) - 40).ToString();
                                                     break;
                                                 }
                                             case "FT":
                                                 {
-                                                    string[] result9 = Regex.Split(serialBuffer.ToString(), "41 06 ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 06 ");
 
-                                                    FT = (int.Parse(result9[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
+                                                    FT = (int.Parse(parts[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
                                                     // Fuel trim % = A/1.28 - 100, so 0x80 = 128 gives 0
                                                     // and 0x00 gives -100.
                                                     FT = ((int.Parse(FT) / 1.28) - 100).ToString();
@@ -496,8 +496,8 @@ namespace ScanTool
                                                 }
                                             case "TA":
                                                 {
-                                                    string[] result10 = Regex.Split(serialBuffer.ToString(), "41 0E ");
-                                                    TA = (int.Parse(result10[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 0E ");
+                                                    TA = (int.Parse(parts[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
                                                     // Timing advance = A/2 - 64 degrees in integer math,
                                                     // so odd bytes lose the half degree; 0x80 gives 0.
                                                     TA = (int.Parse(TA) / 2 - 64).ToString();
@@ -507,9 +507,9 @@ namespace ScanTool
                                                 }
                                             case "EL":
                                                 {
-                                                    string[] result11 = Regex.Split(serialBuffer.ToString(), "41 04 ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 04 ");
 
-                                                    EL = (int.Parse(result11[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
+                                                    EL = (int.Parse(parts[1].Substring(0, 2), NumberStyles.HexNumber)).ToString();
                                                     // Engine load % = A/2.55 rounded to two places, so
                                                     // 0xFF gives 100.
                                                     EL = ((float.Parse(EL)) / 2.55).ToString("0.##");
@@ -517,7 +517,7 @@ namespace ScanTool
                                                 }
                                             case "FSS":
                                                 {
-                                                    string[] result12 = Regex.Split(serialBuffer.ToString(), "41 03 ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 03 ");
                                                     // Allowmsg gates these popups so each one shows only
                                                     // once until Allowmsg is set again.
                                                     if (Allowmsg)
@@ -525,7 +525,7 @@ namespace ScanTool
                                                         Allowmsg = false;
                                                         // The hex byte text is matched as-is, so the value 16
                                                         // is "10".
-                                                        switch (result12[1].Substring(0, 2))
+                                                        switch (parts[1].Substring(0, 2))
                                                         {
                                                             case "01": MessageBox.Show(SETLANG("O21")); break;
                                                             case "02": MessageBox.Show(SETLANG("O22")); break;
@@ -539,22 +539,22 @@ namespace ScanTool
                                                 }
                                             case "OSP":
                                                 {
-                                                    string[] result13 = Regex.Split(serialBuffer.ToString(), "41 13 ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 13 ");
                                                     if (Allowmsg)
                                                     {
                                                         Allowmsg = false;
-                                                        MessageBox.Show(SETLANG("NO2") + result13[1].Substring(0, 2));
+                                                        MessageBox.Show(SETLANG("NO2") + parts[1].Substring(0, 2));
                                                     }
 
                                                     break;
                                                 }
                                             case "OC":
                                                 {
-                                                    string[] result14 = Regex.Split(serialBuffer.ToString(), "41 1C ");
+                                                    string[] parts = Regex.Split(serialBuffer.ToString(), "41 1C ");
                                                     if (Allowmsg)
                                                     {
                                                         Allowmsg = false;
-                                                        MessageBox.Show(SETLANG("OBDC") + result14[1].Substring(0, 2));
+                                                        MessageBox.Show(SETLANG("OBDC") + parts[1].Substring(0, 2));
                                                     }
                                                     break;
                                                 }
@@ -631,7 +631,7 @@ namespace ScanTool
                                 Log("QD3: " + datatouse);
                                 //CEPP Live Data reading
                                 tmrSerialTimeout.Enabled = false;
-                                ProcressQD3(readBuffer);
+                                ProcessQD3(readBuffer);
 
                                 //Update Datastack
                                 updateDs();
@@ -679,7 +679,7 @@ namespace ScanTool
                                 LogSuccess(SETLANG("C2QD"));
 
                                 byte[] buffer = { 0x10 };
-                                // cmd must be set before the write; procressQD2 uses it to tell
+                                // cmd must be set before the write; ProcessQD2 uses it to tell
                                 // what the incoming byte stands for.
                                 cmd = "RPMLOW";
                                 sp.Write(buffer, 0, buffer.Length);
@@ -700,9 +700,9 @@ namespace ScanTool
                                 Log("QD2: " + datatouse);
                                 //CEPP Live Data reading
                                 tmrSerialTimeout.Enabled = false;
-                                // No request is sent here; procressQD2 sends the next one, chosen
+                                // No request is sent here; ProcessQD2 sends the next one, chosen
                                 // by the current sensor step.
-                                procressQD2(readBuffer, cmd);
+                                ProcessQD2(readBuffer, cmd);
 
                                 //Update Datastack
                                 updateDs();
@@ -767,7 +767,7 @@ namespace ScanTool
                                 Log("ISR: " + datatouse);
                                 //CEPP Live Data reading
                                 tmrSerialTimeout.Enabled = false;
-                                ProcressISR(readBuffer);
+                                ProcessISR(readBuffer);
 
                                 //Update Datastack
                                 updateDs();
@@ -873,7 +873,7 @@ namespace ScanTool
         /// branch stores that value, then sets cmd and writes the next request byte. Only
         /// byteData[0] is read, so multi-byte reads lose the rest.
         /// </summary>
-        private void procressQD2(byte[] byteData, string Sensor)
+        private void ProcessQD2(byte[] byteData, string Sensor)
         {
 
             if (Sensor == "RPMLOW")

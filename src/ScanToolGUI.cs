@@ -66,7 +66,7 @@ namespace ScanTool
         private bool ecuIsAvailable = false;
         private double ELMVER = 0.0;
         private int errorno = 0;
-        private int i7 = 0;
+        private int livelistIndex = 0;
         private string lastcmd;
         private int numberOfPromptsSinceInit;
         private string OBD2DTCODE;

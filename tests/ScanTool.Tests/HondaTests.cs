@@ -49,7 +49,7 @@ namespace ScanTool.Tests
                 noCodes[2] = 0xE2;
                 noCodes[3] = 4;
                 noCodes[40] = 0xE6;
-                Assert.Equal(new[] { "No codes stored" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcressQD3(noCodes); return s.Items("listBoxCEL"); }));
+                Assert.Equal(new[] { "No codes stored" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcessQD3(noCodes); return s.Items("listBoxCEL"); }));
                 Ui.WaitUntil(() => s.Items("listBoxCEL").Length == 3);
                 Assert.Empty(Ui.Errors);
             }
@@ -101,7 +101,7 @@ namespace ScanTool.Tests
                 // With the engine stopped the rpm period is 0; the rest of the frame still counts.
                 var stopped = new byte[26];
                 stopped[25] = 135;
-                Assert.Equal(new[] { "Voltage: 13", "0" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcressISR(stopped); return new[] { s.Text("descRate"), s.Get<string>("lrpm") }; }));
+                Assert.Equal(new[] { "Voltage: 13", "0" }, Ui.Run(() => { ((ScanToolGUI)s.Window).ProcessISR(stopped); return new[] { s.Text("descRate"), s.Get<string>("lrpm") }; }));
             }
         }
 
