@@ -215,9 +215,9 @@ namespace ScanTool
         {
             if (this.dynoDataConnection != null)
             {
-                ScanTool.DynoRpm = (float)dynoDataConnection?.polledDataSet.engineRPM;
-                ScanTool.DynoHorsepower = (float)dynoDataConnection?.polledDataSet.engineHP;
-                ScanTool.DynoTorque = (float)dynoDataConnection?.polledDataSet.engineTorque;
+                ScanTool.DynoRpm = (float)dynoDataConnection.polledDataSet.engineRPM;
+                ScanTool.DynoHorsepower = (float)dynoDataConnection.polledDataSet.engineHP;
+                ScanTool.DynoTorque = (float)dynoDataConnection.polledDataSet.engineTorque;
             }
         }
     }

@@ -53,7 +53,7 @@ namespace ScanTool
                     injduty = injduty / 4;
                     injduty = injduty / 57;
                     //use injector size etc
-                    double Oduty = Math.Round((double)(rpm * injduty) / 1200, 0, MidpointRounding.AwayFromZero);
+                    double Oduty = Math.Round(rpm * injduty / 1200, 0, MidpointRounding.AwayFromZero);
 
                     double knock = 0.25 * N;
                     // Each count is a quarter degree, offset by -6. For example, C=100 gives 19.
@@ -98,7 +98,7 @@ namespace ScanTool
                     if (dtc == emptyerror)
                     {
                         listBoxCEL.Items.Clear();
-                        listBoxCEL.Items.Add((object)SETLANG("NCC"));
+                        listBoxCEL.Items.Add(SETLANG("NCC"));
                         olddtc = dtc;
                     }//clear code msgs
                     else
@@ -122,7 +122,7 @@ namespace ScanTool
                     }
 
 
-                    lmap = Math.Round((double)MAP, 2).ToString();
+                    lmap = Math.Round(MAP, 2).ToString();
                     lrpm = rpm.ToString();
                     ltps = Math.Round(TPS, 2).ToString();//may need adjustment
                     lspeed = vss.ToString();
@@ -135,7 +135,7 @@ namespace ScanTool
                     // Engine load is not decoded from this frame and is left empty.
                     EL = "";
                     lduty = Oduty.ToString();
-                    lms = (Math.Round((double)injduty, 2)).ToString();
+                    lms = Math.Round(injduty, 2).ToString();
                     descRate.Text = @"Voltage: " + lBattery;
                 }
                 else
@@ -181,7 +181,7 @@ namespace ScanTool
                 // count of 1000 gives 3.2.
                 double injpw = ((256 * M) + L) * 3.20000004768372 / 1000;
                 // Same duty formula as the QD3 path. For example, 1500 rpm × 3.2 / 1200 = 4.
-                double injduty = Math.Round((double)(rpm * injpw) / 1200, 0, MidpointRounding.AwayFromZero);
+                double injduty = Math.Round(rpm * injpw / 1200, 0, MidpointRounding.AwayFromZero);
 
 
                 double knock = 0 * N;
@@ -212,7 +212,7 @@ namespace ScanTool
                 if (dtc == emptyerror)
                 {
                     listBoxCEL.Items.Clear();
-                    listBoxCEL.Items.Add((object)SETLANG("NCC"));
+                    listBoxCEL.Items.Add(SETLANG("NCC"));
                     olddtc = dtc;
                 }//clear code msgs
                 else
@@ -251,7 +251,7 @@ namespace ScanTool
                                         listBoxCEL.Items.Add("48");
                                         break;
                                     default:
-                                        listBoxCEL.Items.Add(int.Parse(i.ToString()) + 1);
+                                        listBoxCEL.Items.Add(i + 1);
                                         break;
                                 }
                             }
@@ -262,7 +262,7 @@ namespace ScanTool
                 }
 
 
-                lmap = Math.Round((double)MAP, 2).ToString();
+                lmap = Math.Round(MAP, 2).ToString();
                 lrpm = rpm.ToString();
                 ltps = Math.Round(TPS, 2).ToString();//may need adjustment
                 lspeed = vss.ToString();
@@ -274,7 +274,7 @@ namespace ScanTool
                 lBattery = Math.Round(BATT, 2).ToString();
                 EL = "";
                 lduty = injduty.ToString();
-                lms = (Math.Round((double)injpw, 2)).ToString();
+                lms = Math.Round(injpw, 2).ToString();
                 descRate.Text = SETLANG("VV") + lBattery;
             }
             catch (Exception ex)

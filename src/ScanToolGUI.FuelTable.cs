@@ -67,7 +67,7 @@ namespace ScanTool
 
             // Runs after all rows exist, so each of columns 0 to 9 is coloured over every row.
             // Rows added later are not coloured.
-            DGColourTable(00);
+            DGColourTable(0);
             DGColourTable(1);
             DGColourTable(2);
             DGColourTable(3);

@@ -778,9 +778,9 @@ namespace ScanTool
             {
                 return;
             }
-            sPath = saveFileDialog.FileName.ToString();
+            sPath = saveFileDialog.FileName;
             // Nothing is written when the chosen path is empty.
-            if (!(sPath != ""))
+            if (sPath == "")
             {
                 return;
             }
@@ -836,9 +836,7 @@ namespace ScanTool
             if (changed)
             {
                 cbPort.Items.Clear();
-                var items = cbPort.Items;
-                var items2 = list.ToArray();
-                items.AddRange(items2);
+                cbPort.Items.AddRange(list.ToArray());
                 try
                 {
                     // The saved index may be past the end of the new list. The resulting exception
@@ -868,7 +866,7 @@ namespace ScanTool
 
         private void PIDKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return)
             {
                 addpid();
             }
@@ -876,7 +874,7 @@ namespace ScanTool
 
         private void PIDKeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return)
             {
                 rempid();
             }
@@ -929,7 +927,7 @@ namespace ScanTool
                     case "STFT":
                         // FT must be a whole number string. Anything else throws, and the graph
                         // gets 0.
-                        return Convert.ToInt32(int.Parse(FT));
+                        return int.Parse(FT);
                     case "Load%":
                         return Convert.ToInt32(DEngineLoad);
                     case "HP [Dyno]":
@@ -949,12 +947,12 @@ namespace ScanTool
                     default:
                         // An unknown label, a blank selection or any conversion error all plot as
                         // 0.
-                        return Convert.ToInt32("00");
+                        return 0;
                 }
             }
             catch
             {
-                return Convert.ToInt32("00");
+                return 0;
             }
         }
 

@@ -955,7 +955,7 @@ namespace ScanTool
             {
 
                 // MAP is shown as a sensor voltage, byte/51, so 255 gives 5.0.
-                float MAP = (byteData[0] / float.Parse("51"));
+                float MAP = (byteData[0] / 51f);
 
                 lmap = Math.Round(MAP, 2).ToString();
 
@@ -1151,7 +1151,7 @@ namespace ScanTool
                         {
                             if (cArray[i].ToString() == "1")
                             {
-                                listBoxCEL.Items.Add(int.Parse(i.ToString())+1).ToString();
+                                listBoxCEL.Items.Add(i + 1);
                             }
                         }
 
