@@ -774,9 +774,9 @@ namespace ScanTool
                                 updatelist();
 
                                 //Read Data
-                                byte[] buffer2 = { 0x20 };
+                                byte[] buffer = { 0x20 };
 
-                                sp.Write(buffer2, 0, buffer2.Length);
+                                sp.Write(buffer, 0, buffer.Length);
                                 //timer 
                                 tmrSerialTimeout.Enabled = true;
                             }
