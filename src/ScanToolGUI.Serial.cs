@@ -244,13 +244,14 @@ namespace ScanTool
                                     // Any "V" or "." with a digit makes this read a battery value.
                                     // The regex keeps only the first run of digits, so "12.6V"
                                     // gives "12" and the fraction is lost. A buffer with no digits,
-                                    // such as the SEARCHING... progress text, is not read.
-                                    if (serialBuffer.ToString().Contains("V") && Regex.IsMatch(serialBuffer.ToString(), @"\d"))
+                                    // and the SEARCHING... progress text with or without a frame
+                                    // behind it, is not read.
+                                    if (serialBuffer.ToString().Contains("V") && Regex.IsMatch(serialBuffer.ToString(), @"\d") && !serialBuffer.ToString().Contains("SEARCHING"))
                                     {
                                         lBattery = serialBuffer.Replace("V", "").ToString();
                                         lBattery = float.Parse(Regex.Match(lBattery, @"\d+").Value).ToString();
                                     }
-                                    if (serialBuffer.ToString().Contains(".") && Regex.IsMatch(serialBuffer.ToString(), @"\d"))
+                                    if (serialBuffer.ToString().Contains(".") && Regex.IsMatch(serialBuffer.ToString(), @"\d") && !serialBuffer.ToString().Contains("SEARCHING"))
                                     {
                                         lBattery = serialBuffer.Replace("V", "").ToString();
                                         lBattery = float.Parse(Regex.Match(lBattery, @"\d+").Value).ToString();

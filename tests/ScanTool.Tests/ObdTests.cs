@@ -106,6 +106,12 @@ namespace ScanTool.Tests
                 s.Show("tabLive");
                 s.AddPid("RPM");
                 s.AddPid("MAP");
+                Ui.Run(() => s.Get<CheckBox>("logtoguage").Checked = true);
+                s.Click("button2");
+                Ui.WaitUntil(() => s.Get<float>("DRPM") == 1726 && s.Get<float>("DMAP") == 100);
+                Assert.Equal(12, s.Get<float>("DBattery"));
+                s.Click("button2");
+                s.Click("button2");
                 s.AddPid("Battery");
                 s.AddPid("RPM");
                 Assert.Equal(new[] { "RPM", "MAP", "Battery" }, s.Rows().Select(r => r[1]));
